@@ -1237,6 +1237,7 @@ namespace MiteBex.ModelView
             {
                 if (value != vaporPressUnit)
                 {
+                    string oldVaporPressUnit = vaporPressUnit;
                     double temp = 0;
                     if (double.TryParse(vaporPress, out temp))
                     {
@@ -1328,7 +1329,7 @@ namespace MiteBex.ModelView
                     double tempp = 0;
                     if (double.TryParse(saturationVaporPress, out tempp))
                     {
-                        switch (vaporPressUnit)
+                        switch (oldVaporPressUnit)
                         {
                             case "0":
                                 break;
