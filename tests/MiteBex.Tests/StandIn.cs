@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -37,6 +39,40 @@ namespace MiteBex.Tests
                 temperature.ToString(), pressure.ToString(), density.ToString());
             sensor.WaitFor(() => File.Exists(link));
             return sensor;
+        }
+
+        /// <summary>
+        /// The update server stand-in: python's http.server on a free local port, serving folder.
+        /// </summary>
+        public static StandIn UpdateServer(string folder, out int port)
+        {
+            port = FreePort();
+            var server = new StandIn(null, "-m", "http.server", port.ToString(), "--bind", "127.0.0.1", "--directory", folder);
+            int serverPort = port;
+            server.WaitFor(() => Answers(serverPort));
+            return server;
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        static bool Answers(int port)
+        {
+            try
+            {
+                using var client = new TcpClient("127.0.0.1", port);
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
         }
 
         public string Port => link;
