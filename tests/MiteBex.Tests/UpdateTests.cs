@@ -36,11 +36,11 @@ namespace MiteBex.Tests
         [Fact]
         public void VerifyVisionReturnsTheServedVersionNewerThanTheProgramsOwn()
         {
-            string served = UpdateCommon.VerifyVision();
+            string version = UpdateCommon.VerifyVision();
 
-            Assert.Equal(File.ReadAllText(Path.Combine(StandIn.StubsFolder, "update-server", "Update", "vision.txt")), served);
-            Assert.Equal(served, UpdateCommon.Vision);
-            Assert.NotEqual(Settings.Default["vision"].ToString(), served);
+            Assert.Equal(File.ReadAllText(Path.Combine(StandIn.StubsFolder, "update-server", "Update", "vision.txt")), version);
+            Assert.Equal(version, UpdateCommon.Vision);
+            Assert.NotEqual(Settings.Default["vision"].ToString(), version);
         }
 
         [Fact]
