@@ -21,7 +21,8 @@ namespace MiteBex.Tests
         StandIn(string link, params string[] arguments)
         {
             this.link = link;
-            var info = new ProcessStartInfo("python3") { UseShellExecute = false };
+            // Its own folder, not the current one: the download test changes that for a while.
+            var info = new ProcessStartInfo("python3") { UseShellExecute = false, WorkingDirectory = StubsFolder };
             foreach (var argument in arguments)
             {
                 info.ArgumentList.Add(argument);
