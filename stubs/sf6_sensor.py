@@ -46,9 +46,7 @@ class Sensor:
         self.density = density
 
     def answer(self, frame):
-        """The reply to one 8-byte request, or None."""
-        if crc16(frame[:6]) != frame[6:]:
-            return None
+        """The reply to one 8-byte request whose CRC is right, or None."""
         if frame == ADDRESS_QUERY:
             return with_crc(bytes([self.address, 0x04, 0x02, 0x00, self.address]))
         if frame[0] != self.address:
@@ -80,10 +78,10 @@ def main():
         while True:
             pending += os.read(master, 256)
             while len(pending) >= 8:
-                reply = sensor.answer(pending[:8])
-                if reply is None and crc16(pending[:6]) != pending[6:8]:
+                if crc16(pending[:6]) != pending[6:8]:
                     pending = pending[1:]  # out of step: look for a frame one byte on
                     continue
+                reply = sensor.answer(pending[:8])
                 pending = pending[8:]
                 if reply is not None:
                     os.write(master, reply)
