@@ -3,7 +3,8 @@
  * unit, and rewrites that text when the unit changes. Pressure is brought to the unit coded "2" so
  * that CalPress always holds a base-unit value; a real change of that value sets PressIsChange and
  * raises PressChangeEvent. Changing PressUnit rewrites Press in the new unit, which re-enters the
- * Press setter, where the same base value normally raises no event. TempUnit rewrites Temp between
+ * Press setter, where the same base value normally raises no event; text that is not a number is
+ * kept and raises none. TempUnit rewrites Temp between
  * codes "0", "1" and "2" using Celsius, Fahrenheit and Kelvin formulas.
  */
 using MiteBex.Common;
@@ -129,6 +130,12 @@ namespace MiteBex
                             case "2":
                                 break;
                         }
+                    }
+                    else
+                    {
+                        // Text that is not a number ("液化", or empty) stays as it is.
+                        pressUnit = value;
+                        return;
                     }
                     // pressUnit must change before Press is assigned, because the Press setter
                     // divides by the current unit; in this order the new text maps back to the

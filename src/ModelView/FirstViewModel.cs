@@ -204,7 +204,7 @@ namespace MiteBex.ModelView
         /// <summary>
         /// 液化温度
         /// </summary>
-        private string conTemp = "37.03";
+        private string conTemp = "-37.03";
 
         public string ConTemp
         {

@@ -17,6 +17,9 @@ namespace MiteBex.View
             DataContext = this;
             DelCommand = new CommandBase();
             KeyEnterEvent = new CommandBase { };
+            // The row starts in the shared units, so what it shows is what Cal2 reads.
+            TempUcModelView.TempUnitChange(UnitModelView.TempUnit);
+            TempUcModelView.PressUnitChange(UnitModelView.PressUnit);
             UnitModelView.TempUnitChange += TempUcModelView.TempUnitChange;
             UnitModelView.PressUnitChange += TempUcModelView.PressUnitChange;
         }

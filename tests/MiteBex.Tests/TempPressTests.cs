@@ -68,5 +68,19 @@ namespace MiteBex.Tests
             Assert.Equal("", row.Press);
             Assert.Equal(2, pressChanges);
         }
+
+        [Fact]
+        public void ALiquefiedRowKeepsItsTextThroughAPressureUnitChange()
+        {
+            row.Press = "0.6";
+            row.Press = "液化";
+            row.PressIsChange = false;
+
+            units.PressUnit = "1";
+            Assert.Equal("液化", row.Press);
+            Assert.Equal(1, pressChanges);
+            Assert.False(row.PressIsChange);
+            Assert.Equal(0.6, row.CalPress, 6);
+        }
     }
 }
