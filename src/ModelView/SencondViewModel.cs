@@ -143,6 +143,7 @@ namespace MiteBex.ModelView
             PwIsChange = false;
             Pws = 0;
             CalReH = 0;
+            CalWet = 0;
         }
 
         private void CalCommand_DoExecute(object obj)
@@ -399,6 +400,10 @@ namespace MiteBex.ModelView
                 gasType = value;
                 this.DoNotify("GasType");
                 this.Pws = 0;
+                if (!IsClear)
+                {
+                    DewPointIsChange = true;
+                }
                 switch (value)
                 {
                     case "0":
@@ -500,6 +505,10 @@ namespace MiteBex.ModelView
                         PwIsChange = false;
                         CalReH = temp;
                     }
+                }
+                else
+                {
+                    ReHumidityIsChange = false;
                 }
                 relativeHumidity = value;
                 this.DoNotify("RelativeHumidity");
@@ -762,6 +771,10 @@ namespace MiteBex.ModelView
                     {
                         this.Pws = 0;
                         CalPress = temp;
+                        if (!IsClear)
+                        {
+                            DewPointIsChange = true;
+                        }
                     }
 
                     this.DoNotify("Press");
