@@ -63,10 +63,12 @@ namespace MiteBex.ModelView
                 DoNotify("LanguageIndex");
                 if (value == "1")
                 {
+                    Language = "\xE712";
                     SwitchLanguage(false);
                 }
                 else
                 {
+                    Language = "\xE713";
                     SwitchLanguage(true);
                 }
                 

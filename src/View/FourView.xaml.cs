@@ -19,6 +19,12 @@ namespace MiteBex.View
         public FourView()
         {
             InitializeComponent();
+            // The links take their address from the url setting, as UpdateCommon does.
+            var url = Properties.Settings.Default["url"].ToString();
+            SiteLink.NavigateUri = new Uri(url);
+            SiteLink.Inlines.Add(url);
+            UpdateLink.NavigateUri = new Uri(url + "Update/");
+            UpdateLink.Inlines.Add(url + "Update/");
             ShowGifByAnimate("pack://application:,,,/MiteBex;component/Asset/Image/banner.gif");
         }
         private void ShowGifByAnimate(string filePath)
