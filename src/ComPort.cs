@@ -4,7 +4,7 @@
  * opens it, and Close closes it and drops the instance. Sends are fire-and-forget with errors
  * swallowed. Replies are fetched either by polling reads, each with its own timeout rules, or by
  * BeginAsynReceive, which forwards each DataReceived chunk to a subscribed handler until
- * StopAsynReceive clears the flag.
+ * StopAsynReceive or Close clears the flag.
  */
 using MiteBex.Common;
 using System;
@@ -25,8 +25,9 @@ namespace MiteBex
         public List<int> SlaveList { get { return slaveList; } }
 
         /// <summary>
-        /// Created lazily by Open and set back to null by Close, so it is null both before the
-        /// first Open and after a Close; every member checks it before use.
+        /// Created lazily by Open and set back to null by Close or a failed Open, so it is null
+        /// before the first Open, after a Close and after a failed Open; every member checks it
+        /// before use.
         /// </summary>
         private SerialPort serialPort = null;
         public string comPortName;
@@ -106,7 +107,8 @@ namespace MiteBex
                     serialPort.BaudRate = int.Parse(comPortBaudRate);
                     serialPort.DataBits = int.Parse(comPortDataBit);
                     // Parity and StopBits are parsed by enum member name, such as "None" or "One";
-                    // a bad name or number throws, and the catch turns it into a false result.
+                    // a bad name or number throws, and the catch turns it into a false result
+                    // and drops the half-built port, so the next Open builds it anew.
                     serialPort.Parity = (Parity)(Enum.Parse(typeof(Parity), comPortPartiy));
                     serialPort.StopBits = (StopBits)(Enum.Parse(typeof(StopBits), comPortStopBit));
                     serialPort.ReadTimeout = (int)comPortTimeOut;
@@ -120,6 +122,7 @@ namespace MiteBex
             }
             catch (Exception)//如果打开串口发生错误则执行以下代码   
             {
+                serialPort = null;
                 return false;
             }
         }
@@ -135,6 +138,8 @@ namespace MiteBex
             {
                 serialPort.Close();
                 serialPort = null;
+                // Listening ends with the port, so BeginAsynReceive attaches to the next one.
+                m_bAsysnReceive = false;
             }
         }
 
@@ -368,12 +373,15 @@ namespace MiteBex
         /// <param name="hander"></param>
         public void BeginAsynReceive(DataReceivedHandler hander)
         {
-            // The flag keeps a second call from subscribing again while listening; serialPort must
-            // already exist, so Open has to come first.
+            // The flag keeps a second call from subscribing again while listening, and a call
+            // after StopAsynReceive removes the earlier subscriptions before adding them again;
+            // serialPort must already exist, so Open has to come first.
             if (m_bAsysnReceive == false)
             {
                 m_bAsysnReceive = true;
+                this.DataReceivedEvent -= hander;
                 this.DataReceivedEvent += hander;
+                serialPort.DataReceived -= SerialPort_DataReceived;
                 serialPort.DataReceived += SerialPort_DataReceived;
             }
         }

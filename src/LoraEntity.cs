@@ -1,8 +1,8 @@
 /*
  * Sends request frames through CommTool.ComSend and trusts a reply only when its last two bytes
  * match CRCheck.CRC16LowHigh computed over the rest. GetAddr and SetAddr update SlaveID. GetValue
- * decodes temperature, pressure and density into the inherited properties and returns this same
- * instance, or null when no valid reply arrives.
+ * decodes temperature, pressure and density into the inherited properties and returns a copy of
+ * this instance, so that each reading stays a row of its own, or null when no valid reply arrives.
  */
 using MiteBex.Common;
 using System;
@@ -89,7 +89,7 @@ namespace MiteBex
                     PressValue = ((SendData[5]) << 8 | (SendData[6])) / 10000f;
                     DensityValue = ((SendData[7]) << 8 | (SendData[8])) / 10000f;
                     ColDateTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                    return this;
+                    return (GageEntity)MemberwiseClone();
                 }
             }
             return null;

@@ -261,8 +261,8 @@ namespace MiteBex
                             DataList.Add(en);
                         });
                     }
+                    IsRead = false;
                 });
-                IsRead = false;
             }
         }
 
@@ -281,9 +281,10 @@ namespace MiteBex
                 ShowViewModel.ShowMessage("请先搜索地址", 0, "请知悉");
             }
             else
+            {
+                IsRead = true;
                 Task.Run(() =>
                 {
-                    IsRead = true;
                     if (gageEntity.SetAddr(comPort, gageEntity.SlaveID, SlaveId))
                     {
                         SlaveId = gageEntity.SlaveID;
@@ -296,6 +297,7 @@ namespace MiteBex
                         ShowViewModel.ShowMessage("地址设定失败", 0, "请知悉");
                     }
                 });
+            }
         }
 
         private void StopCommand_DoExecute(object obj)
@@ -330,7 +332,7 @@ namespace MiteBex
             }
             else
             {
-
+                IsRead = true;
                 //线程开始
                 readAddrThread = new System.Threading.Thread(ReadAddr);
                 readAddrThread.IsBackground = true;
@@ -341,7 +343,6 @@ namespace MiteBex
         }
         private void ReadAddr()
         {
-            IsRead = true;
             if (gageEntity.GetAddr(comPort, SlaveId))
             {
                 SlaveId = gageEntity.SlaveID;

@@ -1,3 +1,4 @@
+using System.Threading;
 using Xunit;
 
 namespace MiteBex.Tests
@@ -29,6 +30,7 @@ namespace MiteBex.Tests
             Assert.Equal(0.6f, reading.PressValue);
             Assert.Equal(0.5523f, reading.DensityValue);
             Assert.NotEmpty(reading.ColDateTime);
+            Assert.NotSame(reading, gage.GetValue(comPort, gage.SlaveID));
             comPort.Close();
         }
 
@@ -74,10 +76,44 @@ namespace MiteBex.Tests
         }
 
         [Fact]
-        public void OpenGivesFalseForAPortThatDoesNotExist()
+        public void OpenGivesFalseForAPortThatDoesNotExistAndTrueOnceTheNameIsFixed()
         {
             var comPort = new ComPort("hh", "/dev/ttyMiteBexMissing", "9600", "8", "None", "1", 500);
             Assert.False(comPort.Open());
+
+            comPort.comPortNo = "/dev/ptmx";
+            Assert.True(comPort.Open());
+            comPort.Close();
+        }
+
+        [Fact]
+        public void BeginAsynReceiveDeliversEachReplyOnceAfterAStopAndAfterAReopen()
+        {
+            using var sensor = StandIn.Sensor(7, 20, 0.6, 0.55);
+            var comPort = OpenPort(sensor.Port);
+            int received = 0;
+            ComPort.DataReceivedHandler handler = data => Interlocked.Add(ref received, data.Length);
+            void QueryAddress(int expected)
+            {
+                comPort.Write(new byte[] { 0x00, 0x04, 0xff, 0x00, 0x00, 0x01, 0x00, 0x0f });
+                for (int i = 0; i < 40 && received < expected; i++)
+                {
+                    Thread.Sleep(50);
+                }
+                Thread.Sleep(300);
+                Assert.Equal(expected, received);
+            }
+
+            comPort.BeginAsynReceive(handler);
+            comPort.StopAsynReceive();
+            comPort.BeginAsynReceive(handler);
+            QueryAddress(7);
+
+            comPort.Close();
+            Assert.True(comPort.Open());
+            comPort.BeginAsynReceive(handler);
+            QueryAddress(14);
+            comPort.Close();
         }
 
         [Fact]
