@@ -57,7 +57,7 @@ namespace MiteBex
                     {
                         return process;
                     }
-                    if (Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == current.MainModule.FileName)
+                    if (Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == process.MainModule.FileName)
                     {
                         return process;
                     }

@@ -1,8 +1,8 @@
 /*
  * Code-behind and view model for the borderless restart prompt. The window sets its own
- * DataContext so the XAML buttons bind to RestartCMD and RestartLateCMD. Restarting starts
- * MiteBex.exe from the application folder through a hidden command shell, then shuts this process
- * down; the later option only closes the window passed as the command parameter.
+ * DataContext so the XAML buttons bind to RestartCMD and RestartLateCMD. Restarting has a hidden
+ * command shell wait the given delay and then start MiteBex.exe from the application folder, and
+ * shuts this process down; the later option only closes the window passed as the command parameter.
  */
 using MiteBex.Common;
 using System;
@@ -72,13 +72,14 @@ namespace MiteBex
 
             System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo();
             info.FileName = "CMD.exe";
-            // The path is wrapped in quotes so that a base directory containing spaces still
-            // resolves to one argument.
-            info.Arguments = "/c \"" + path + "\"";
+            // The shell waits time milliseconds, in whole seconds, so that this instance has exited
+            // before the new one starts. The path is wrapped in quotes so that a base directory
+            // containing spaces still resolves to one argument.
+            info.Arguments = "/c timeout /t " + time / 1000 + " /nobreak >nul & \"" + path + "\"";
             info.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             System.Diagnostics.Process.Start(info);
-            // The new process is launched before Shutdown is requested, so the replacement is
-            // already on its way when this instance exits.
+            // The shell is launched before Shutdown is requested, and starts the replacement once
+            // the delay has passed.
             Application.Current.Shutdown();//要在这个地方关闭程序
         }
     }

@@ -40,13 +40,15 @@ namespace MiteBex
             try
             {
                 updateComplete = false;
+                updateSuccess = false;
                 WebClient client = new WebClient();
                 //使用默认凭据
                 client.Credentials = CredentialCache.DefaultCredentials;
                 //下载文件并保存  
-                client.DownloadFileAsync(
-                    new Uri(Settings.Default["url"].ToString() + "Update/MiteBex.exe"), "MiteBex.exe");
                 client.DownloadFileCompleted += Client_DownloadFileCompleted;
+                client.DownloadFileAsync(
+                    new Uri(Settings.Default["url"].ToString() + "Update/MiteBex.exe"),
+                    AppDomain.CurrentDomain.BaseDirectory + "MiteBex.exe");
             }
             catch {
                 updateComplete = true;
@@ -60,9 +62,14 @@ namespace MiteBex
         /// <param name="e"></param>
         private static void Client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            updateSuccess = e.Error == null && !e.Cancelled;
             updateComplete = true;
         }
         private static string vision;
         public static bool updateComplete = false;
+        /// <summary>
+        /// 下载是否成功，下载完成（updateComplete）后有效
+        /// </summary>
+        public static bool updateSuccess = false;
     }
 }

@@ -104,7 +104,7 @@ namespace MiteBex
             IsEnable = false;
             Task.Run(() =>
             {
-                string newName = Path.GetPathRoot(AppDomain.CurrentDomain.BaseDirectory) + @"\MiteBex.old";
+                string newName = AppDomain.CurrentDomain.BaseDirectory + "MiteBex.old";
                 try
                 {
                     File.Delete(newName);
@@ -128,7 +128,16 @@ namespace MiteBex
                 {
                     System.Threading.Thread.Sleep(200);
                 }
-                isDownload = UpdateCommon.updateComplete;
+                isDownload = UpdateCommon.updateSuccess;
+                if (!isDownload)
+                {
+                    //下载失败，恢复原程序，窗口保留以便重试或取消
+                    File.Delete(AppDomain.CurrentDomain.BaseDirectory + "\\MiteBex.exe");
+                    File.Move(newName, AppDomain.CurrentDomain.BaseDirectory + "\\MiteBex.exe");
+                    ProgressVisibi = Visibility.Hidden;
+                    IsEnable = true;
+                    return;
+                }
                 UpdateProgressValue = 100;
                 IsEnable = true;
                 System.Threading.Thread.Sleep(100);

@@ -121,8 +121,7 @@ namespace MiteBex.ModelView
                 //启动删除版本更新生成的.old文件
                 try
                 {
-                    var root= System.IO.Path.GetPathRoot(AppDomain.CurrentDomain.BaseDirectory);
-                    System.IO.File.Delete(root + "\\MiteBex.old");
+                    System.IO.File.Delete(AppDomain.CurrentDomain.BaseDirectory + "MiteBex.old");
                 }
                 catch
                 {

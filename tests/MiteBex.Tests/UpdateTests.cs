@@ -52,26 +52,52 @@ namespace MiteBex.Tests
         }
 
         [Fact]
-        public void DownLoadWritesTheServedProgramIntoTheCurrentFolder()
+        public void DownLoadWritesTheServedProgramIntoTheProgramFolderNotTheCurrentOne()
         {
             string previous = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(folder);
             try
             {
-                UpdateCommon.DownLoad();
-                for (int i = 0; i < 200 && !UpdateCommon.updateComplete; i++)
-                {
-                    Thread.Sleep(50);
-                }
+                DownLoadAndWait();
 
-                Assert.True(UpdateCommon.updateComplete);
+                Assert.True(UpdateCommon.updateSuccess);
+                Assert.False(File.Exists(Path.Combine(folder, "MiteBex.exe")));
                 Assert.Equal(File.ReadAllBytes(Path.Combine(served, "Update", "MiteBex.exe")),
-                    File.ReadAllBytes(Path.Combine(folder, "MiteBex.exe")));
+                    File.ReadAllBytes(program));
             }
             finally
             {
                 Directory.SetCurrentDirectory(previous);
+                File.Delete(program);
             }
+        }
+
+        [Fact]
+        public void DownLoadReportsAFailureWhenTheServerHasNoProgram()
+        {
+            File.Delete(Path.Combine(served, "Update", "MiteBex.exe"));
+            try
+            {
+                DownLoadAndWait();
+
+                Assert.False(UpdateCommon.updateSuccess);
+            }
+            finally
+            {
+                File.Delete(program);
+            }
+        }
+
+        static readonly string program = Path.Combine(AppContext.BaseDirectory, "MiteBex.exe");
+
+        static void DownLoadAndWait()
+        {
+            UpdateCommon.DownLoad();
+            for (int i = 0; i < 200 && !UpdateCommon.updateComplete; i++)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.True(UpdateCommon.updateComplete);
         }
     }
 }
