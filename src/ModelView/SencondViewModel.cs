@@ -745,7 +745,7 @@ namespace MiteBex.ModelView
                                 temp = temp * 101325;
                                 break;
                             case "7":
-                                temp = temp * 9.8065;
+                                temp = temp * 9.807;
                                 break;
                             case "8":
                                 temp = temp * 249.089;
@@ -820,7 +820,7 @@ namespace MiteBex.ModelView
                                 temp = temp * 101325;
                                 break;
                             case "7":
-                                temp = temp * 9.8065;
+                                temp = temp * 9.807;
                                 break;
                             case "8":
                                 temp = temp * 249.089;
@@ -838,7 +838,6 @@ namespace MiteBex.ModelView
                                 temp = temp * 3386.388;
                                 break;
                         }
-                        CalPress = temp;
                         pressUnit = value;
                         switch (value)
                         {
@@ -882,6 +881,8 @@ namespace MiteBex.ModelView
                                 Press = Math.Round((float)temp / 3386.388, 4).ToString();
                                 break;
                         }
+                        // The Press setter reads back the rounded text; the base value stays exact.
+                        CalPress = temp;
                     }
                 }
 
@@ -1137,7 +1138,7 @@ namespace MiteBex.ModelView
                             case "0":
                                 break;
                             case "1":
-                                temp = (float)temp / 16.9279 / 1000;
+                                temp = (float)temp / 0.00169279;
                                 break;
                             case "2":
                                 temp = (float)temp / 16.9279;
@@ -1200,7 +1201,7 @@ namespace MiteBex.ModelView
                                 temp = temp * 101325;
                                 break;
                             case "7":
-                                temp = temp * 9.8065;
+                                temp = temp * 9.807;
                                 break;
                             case "8":
                                 temp = temp * 249.089;
@@ -1277,7 +1278,7 @@ namespace MiteBex.ModelView
                                 temp = temp * 101325;
                                 break;
                             case "7":
-                                temp = temp * 9.8065;
+                                temp = temp * 9.807;
                                 break;
                             case "8":
                                 temp = temp * 249.089;
@@ -1338,6 +1339,8 @@ namespace MiteBex.ModelView
                                 VaporPress = Math.Round((float)temp / 3386.388, 4).ToString("f4");
                                 break;
                         }
+                        // The VaporPress setter reads back the rounded text; Pw stays exact.
+                        Pw = temp;
                     }
                     double tempp = 0;
                     if (double.TryParse(saturationVaporPress, out tempp))
@@ -1365,7 +1368,7 @@ namespace MiteBex.ModelView
                                 tempp = tempp * 101325;
                                 break;
                             case "7":
-                                tempp = tempp * 9.8065;
+                                tempp = tempp * 9.807;
                                 break;
                             case "8":
                                 tempp = tempp * 249.089;
