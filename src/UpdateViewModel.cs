@@ -105,6 +105,7 @@ namespace MiteBex
             Task.Run(() =>
             {
                 string newName = AppDomain.CurrentDomain.BaseDirectory + "MiteBex.old";
+                string exeName = AppDomain.CurrentDomain.BaseDirectory + "\\MiteBex.exe";
                 try
                 {
                     File.Delete(newName);
@@ -114,7 +115,7 @@ namespace MiteBex
 
                 }
                
-                File.Move(AppDomain.CurrentDomain.BaseDirectory + "\\MiteBex.exe", newName);
+                File.Move(exeName, newName);
                 //开始下载
                 UpdateCommon.DownLoad();
                 //下载文件
@@ -132,8 +133,8 @@ namespace MiteBex
                 if (!isDownload)
                 {
                     //下载失败，恢复原程序，窗口保留以便重试或取消
-                    File.Delete(AppDomain.CurrentDomain.BaseDirectory + "\\MiteBex.exe");
-                    File.Move(newName, AppDomain.CurrentDomain.BaseDirectory + "\\MiteBex.exe");
+                    File.Delete(exeName);
+                    File.Move(newName, exeName);
                     ProgressVisibi = Visibility.Hidden;
                     IsEnable = true;
                     return;
