@@ -103,7 +103,7 @@ namespace MiteBex
                     serialPort = new SerialPort();
                     serialPort.ReadBufferSize = 15 * 1024;
                     serialPort.WriteBufferSize = 15 * 1024;
-                    serialPort.PortName = comPortNo.ToString();
+                    serialPort.PortName = comPortNo;
                     serialPort.BaudRate = int.Parse(comPortBaudRate);
                     serialPort.DataBits = int.Parse(comPortDataBit);
                     // Parity and StopBits are parsed by enum member name, such as "None" or "One";

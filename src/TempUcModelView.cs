@@ -147,10 +147,10 @@ namespace MiteBex
                     switch (value)
                     {
                         case "0":
-                            Press = Math.Round((double)((float)valuepress * 1000f * 1000f), 4).ToString();
+                            Press = Math.Round((float)valuepress * 1000f * 1000f, 4).ToString();
                             break;
                         case "1":
-                            Press = Math.Round((double)((float)valuepress * 10f), 4).ToString();
+                            Press = Math.Round((float)valuepress * 10f, 4).ToString();
                             break;
                         case "2":
                             Press = valuepress.ToString();

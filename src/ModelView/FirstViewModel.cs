@@ -593,12 +593,12 @@ namespace MiteBex.ModelView
                 while ((p0 - p) * temper < 0)
                 {
                     pv = pv + temper;
-                    koef_a = (double)(0.0000749 * (1 - 0.000727 * pv));
-                    koef_b = (double)(0.0025059 * pv * (1 - 0.000846 * pv));
-                    p0 = (double)(0.0000562 * pv * (273.15 + t) * (1 + koef_b) - pv * pv * koef_a);
+                    koef_a = 0.0000749 * (1 - 0.000727 * pv);
+                    koef_b = 0.0025059 * pv * (1 - 0.000846 * pv);
+                    p0 = 0.0000562 * pv * (273.15 + t) * (1 + koef_b) - pv * pv * koef_a;
                 }
             }
-            p = (double)(0.0000562 * pv * 293.15 * (1 + koef_b) - pv * pv * koef_a);
+            p = 0.0000562 * pv * 293.15 * (1 + koef_b) - pv * pv * koef_a;
             return p;
         }
 
@@ -667,12 +667,12 @@ namespace MiteBex.ModelView
                 while ((p0 - p) * peR < 0)
                 {
                     pv = pv + peR;
-                    koef_a = (double)(0.0000749 * (1 - 0.000727 * pv));
-                    koef_b = (double)(0.0025059 * pv * (1 - 0.000846 * pv));
-                    p0 = (double)(0.0000562 * pv * 293.15 * (1 + koef_b) - pv * pv * koef_a);
+                    koef_a = 0.0000749 * (1 - 0.000727 * pv);
+                    koef_b = 0.0025059 * pv * (1 - 0.000846 * pv);
+                    p0 = 0.0000562 * pv * 293.15 * (1 + koef_b) - pv * pv * koef_a;
                 }
             }
-            p = (double)(0.0000562 * pv * (273.15 + t) * (1 + koef_b) - pv * pv * koef_a);
+            p = 0.0000562 * pv * (273.15 + t) * (1 + koef_b) - pv * pv * koef_a;
             return p;
         }
 
@@ -742,8 +742,8 @@ namespace MiteBex.ModelView
                 while ((p0 - p) * temper < 0)
                 {
                     pv = pv + temper;
-                    koef_a = (double)(0.00073882 - 0.0000005132105 * pv);
-                    koef_b = (double)(0.00250695 - 0.00000212283 * pv);
+                    koef_a = 0.00073882 - 0.0000005132105 * pv;
+                    koef_b = 0.00250695 - 0.00000212283 * pv;
                     p0 = (0.000569502 * (273.15 + temp) * koef_b - koef_a) * pv * pv + 0.000569502 * (273.15 + temp) * pv;//国标
                 }
             }
@@ -768,8 +768,8 @@ namespace MiteBex.ModelView
                 while ((p0 - p) * temper < 0)
                 {
                     pv = pv + temper;
-                    koef_a = (double)(0.00073882 - 0.0000005132105 * pv);
-                    koef_b = (double)(0.00250695 - 0.00000212283 * pv);
+                    koef_a = 0.00073882 - 0.0000005132105 * pv;
+                    koef_b = 0.00250695 - 0.00000212283 * pv;
                     p0 = (0.1669495113 * koef_b - koef_a) * pv * pv + 0.1669495113 * pv;//国际
                 }
             }

@@ -90,7 +90,6 @@ namespace MiteBex.ModelView
             //语言切换
             SwitchCommand.DoExecute += SwitchCommand_DoExecute;
 
-            DateTime updateMsgTime = DateTime.MinValue;
             VerifyVision();
 
             //按系统文化选择语言

@@ -1862,7 +1862,6 @@ namespace MiteBex.ModelView
             double calRH = double.Parse(RelativeHumidity);
             double currentRH = 0;
             double currentPw = 0;
-            double constantA = WMOConstantA;
             while (true)
             {
                 if (Math.Abs(maxT - minT) < 0.0005)
