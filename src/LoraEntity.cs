@@ -29,17 +29,17 @@ namespace MiteBex
             // computed here.
             list.AddRange(new byte[] { 0x00, 0x04, 0xff, 0x00, 0x00, 0x01, 0x00, 0x0f });
 
-            // SendData is preallocated and passed by reference; after the call it is read as the
-            // reply, and null or an empty array counts as no answer.
-            byte[] SendData = new byte[7];
-            CommTool.ComSend(comPort, list.ToArray(), ref SendData, true);
-            if (SendData != null && SendData.Length != 0)
+            // receiveData is preallocated to the reply's length and passed by reference; after the
+            // call it holds the reply, and null or an empty array counts as no answer.
+            byte[] receiveData = new byte[7];
+            CommTool.ComSend(comPort, list.ToArray(), ref receiveData, true);
+            if (receiveData != null && receiveData.Length != 0)
             {
-                var bt = CRCheck.CRC16LowHigh(SendData, SendData.Length - 2);
-                if (bt[0] == SendData[SendData.Length - 2] && bt[1] == SendData[SendData.Length - 1])
+                var bt = CRCheck.CRC16LowHigh(receiveData, receiveData.Length - 2);
+                if (bt[0] == receiveData[receiveData.Length - 2] && bt[1] == receiveData[receiveData.Length - 1])
                 {
                     // The answering device's address is taken from the reply's first byte.
-                    SlaveID = SendData[0];
+                    SlaveID = receiveData[0];
                     return true;
                 }
             }
@@ -62,32 +62,32 @@ namespace MiteBex
             list.AddRange(bt);
 
             // The 11-byte reply holds data at indexes 3 to 8, and the CRC sits at 9 and 10.
-            byte[] SendData = new byte[11];
-            CommTool.ComSend(comPort, list.ToArray(), ref SendData, true);
-            if (SendData != null && SendData.Length != 0)
+            byte[] receiveData = new byte[11];
+            CommTool.ComSend(comPort, list.ToArray(), ref receiveData, true);
+            if (receiveData != null && receiveData.Length != 0)
             {
-                bt = CRCheck.CRC16LowHigh(SendData, SendData.Length - 2);
-                if (bt[0] == SendData[SendData.Length - 2] && bt[1] == SendData[SendData.Length - 1])
+                bt = CRCheck.CRC16LowHigh(receiveData, receiveData.Length - 2);
+                if (bt[0] == receiveData[receiveData.Length - 2] && bt[1] == receiveData[receiveData.Length - 1])
                 {
                     //根据数据获取数据
 
                     //取正负值
-                    if ((SendData[3] > 0x7F))
+                    if ((receiveData[3] > 0x7F))
                     {
                         // Bytes 3 and 4 form a big-endian 16-bit value; a high byte above 0x7F
                         // marks a negative number, so 65536 is subtracted. Example: 0xFF 0x38 is
                         // 65336, minus 65536 gives -200, stored as -2.00.
-                        TempValue = ((((SendData[3] & 0xFF) << 8) | SendData[4]) - 65535 - 1) / 100f;
+                        TempValue = ((((receiveData[3] & 0xFF) << 8) | receiveData[4]) - 65535 - 1) / 100f;
                     }
                     else
                     {
-                        TempValue = (((SendData[3] & 0xFF) << 8) | SendData[4]) / 100f;
+                        TempValue = (((receiveData[3] & 0xFF) << 8) | receiveData[4]) / 100f;
                     }
 
                     // Pressure and density are unsigned big-endian words scaled by 1/10000.
                     // Example: 0x17 0x70 is 6000, giving 0.6.
-                    PressValue = ((SendData[5]) << 8 | (SendData[6])) / 10000f;
-                    DensityValue = ((SendData[7]) << 8 | (SendData[8])) / 10000f;
+                    PressValue = ((receiveData[5]) << 8 | (receiveData[6])) / 10000f;
+                    DensityValue = ((receiveData[7]) << 8 | (receiveData[8])) / 10000f;
                     ColDateTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                     return (GageEntity)MemberwiseClone();
                 }
@@ -109,17 +109,17 @@ namespace MiteBex
             var bt = CRCheck.CRC16LowHigh(list.ToArray());
             list.AddRange(bt);
 
-            byte[] SendData = new byte[8];
-            CommTool.ComSend(comPort, list.ToArray(), ref SendData, true);
-            if (SendData != null && SendData.Length != 0)
+            byte[] receiveData = new byte[8];
+            CommTool.ComSend(comPort, list.ToArray(), ref receiveData, true);
+            if (receiveData != null && receiveData.Length != 0)
             {
                 // On a valid reply SlaveID comes from reply byte 5; a bad CRC or no reply resets
                 // it to 0.
-                bt = CRCheck.CRC16LowHigh(SendData, SendData.Length - 2);
-                if (bt[0] == SendData[SendData.Length - 2] && bt[1] == SendData[SendData.Length - 1])
+                bt = CRCheck.CRC16LowHigh(receiveData, receiveData.Length - 2);
+                if (bt[0] == receiveData[receiveData.Length - 2] && bt[1] == receiveData[receiveData.Length - 1])
                 {
                     //根据数据获取数据
-                    SlaveID = SendData[5];
+                    SlaveID = receiveData[5];
                     return true;
                 }
                 else

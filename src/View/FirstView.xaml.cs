@@ -29,34 +29,34 @@ namespace MiteBex.View
         private void SF6Radio_TextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox textBox = sender as TextBox;
-            int vision = 0;
-            int.TryParse(textBox.Text, out vision);
-            if (vision < 0)
+            int percent = 0;
+            int.TryParse(textBox.Text, out percent);
+            if (percent < 0)
             {
-                vision = 0;
+                percent = 0;
             }
-            else if (vision > 100)
+            else if (percent > 100)
             {
-                vision = 100;
+                percent = 100;
             }
             
-            firstViewModel.RaidoChange(textBox.Name, vision);
+            firstViewModel.RaidoChange(textBox.Name, percent);
         }
 
         private void N2Radio_TextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox textBox = sender as TextBox;
-            int vision = 0;
-            int.TryParse(textBox.Text, out vision);
-            firstViewModel.RaidoChange(textBox.Name, vision);
+            int percent = 0;
+            int.TryParse(textBox.Text, out percent);
+            firstViewModel.RaidoChange(textBox.Name, percent);
         }
 
         private void CF4Radio_TextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox textBox = sender as TextBox;
-            int vision = 0;
-            int.TryParse(textBox.Text, out vision);
-            firstViewModel.RaidoChange(textBox.Name, vision);
+            int percent = 0;
+            int.TryParse(textBox.Text, out percent);
+            firstViewModel.RaidoChange(textBox.Name, percent);
         }
     }
 }
